@@ -178,7 +178,7 @@ public class UIManager : MonoBehaviour
 				}
 				// Only clearing the highest unlocked level unlocks the next; replaying an earlier
 				// level changes nothing.
-				if (PlayerPrefs.GetInt ("UnlockedLevel") == PlayerPrefs.GetInt ("Level")) {
+				if (PlayerPrefs.GetInt ("UnlockedLevel") == levelNum) {
 					PlayerPrefs.SetInt ("UnlockedLevel", PlayerPrefs.GetInt ("UnlockedLevel") + 1);
 				}
 				gameOverEarning.text = "$ " + earning;
