@@ -32,9 +32,6 @@ public class LevelSelection : MonoBehaviour {
 
 	void Start()
 	{
-		// Play starts level 1 until LoadLevel picks another, even though the highlight marks the
-		// highest unlocked level.
-		levelNumber = 1;
 		// Child 0 of a level button is switched on to mark that button as selected.
 		levelButton [unlockLevelNum-1].transform.GetChild (0).gameObject.SetActive (true);
 		ADController.instance.ShowAdMob();

@@ -128,9 +128,13 @@ public class JobTests {
 	public void PlayStartsTheChosenLevelButNoneAboveTheUnlocked ()
 	{
 		PlayerPrefs.SetInt ("UnlockedLevel", 3);
+		Run ("wait 4", "click Next", "wait 2", "click Play");
+		Assert.Equal (3, PlayerPrefs.GetInt ("Level"));
+		Assert.Contains ("Scene loaded: Game Play", Run ("wait 2"));
+		Program.Boot ();
+		PlayerPrefs.SetInt ("UnlockedLevel", 3);
 		Run ("wait 4", "click Next", "wait 2", "click Level2", "click Play");
 		Assert.Equal (2, PlayerPrefs.GetInt ("Level"));
-		Assert.Contains ("Scene loaded: Game Play", Run ("wait 2"));
 		Program.Boot ();
 		Run ("wait 4", "click Next", "wait 2");
 		Any ("Level5").GetComponent<Button> ().onClick ();
