@@ -149,6 +149,7 @@ public class CarChange : MonoBehaviour {
 			Invoke ("WaitforLevelSelection", 2);
 		} else if (activeObjectIdx == 1 && PlayerPrefs.GetInt ("TotalEarning") >= 1000) {
 			PlayerPrefs.SetInt ("TotalEarning", PlayerPrefs.GetInt ("TotalEarning") - 1000);
+			totalEarningTxt.text = "$ "+ PlayerPrefs.GetInt("TotalEarning");
 			PlayerPrefs.SetInt ("Vehicle2", 1);
 			isLocked = true;
 		} else {

@@ -80,7 +80,8 @@ public class Game_Manager : MonoBehaviour
 
 	public void ParkingChildsContainer(int number)
 	{
-		garbagePoints_ContainerList [number].gameObject.SetActive (true);
+		if (number < garbagePoints_ContainerList.Count)
+			garbagePoints_ContainerList [number].gameObject.SetActive (true);
 	}
 
 }

@@ -49,7 +49,7 @@ public class UIManager : MonoBehaviour
 	{
 		if (!isPause) {
 			mytime -= Time.deltaTime;
-			remianingTime = TimeSpan.FromSeconds (mytime);
+			remianingTime = TimeSpan.FromSeconds (Math.Max (mytime, 0));
 			// ToString gives hh:mm:ss, so characters 4-7 are m:ss; 125 s gives "00:02:05" and
 			// shows "2:05". Below 60 s only the seconds pair is shown.
 			if (remianingTime > TimeSpan.FromSeconds (60)) {

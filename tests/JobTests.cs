@@ -166,6 +166,9 @@ public class JobTests {
 		Assert.True (Shown ("Point2"));
 		Run ("drive Point2", "wait 2");
 		Assert.True (Shown ("End"));
+		// A level whose last child is a garbage point: finishing it reveals nothing more.
+		Any ("End").tag = "Point";
+		Assert.DoesNotContain ("Exception", Run ("drive End", "wait 2"));
 	}
 
 	[Fact]
