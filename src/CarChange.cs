@@ -47,7 +47,7 @@ public class CarChange : MonoBehaviour {
 		AudioListener.volume = 1;
 		Time.timeScale = 1;
 		mainCamera = Camera.main;
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		source = Camera.main.GetComponent<AudioSource>();
 		isLocked = false;
 	}
