@@ -24,7 +24,7 @@ public class Game_Manager : MonoBehaviour
 
 	Transform active_Vehicle;
 
-	TimeSpan remianingTime;
+	TimeSpan remainingTime;
 
 	public Text timeText;
 

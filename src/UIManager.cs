@@ -13,7 +13,7 @@ public class UIManager : MonoBehaviour
 	public GameObject nextbtn;
 	public GameObject[] gameOverObjects;
 
-	TimeSpan remianingTime;
+	TimeSpan remainingTime;
 	public Text timeText;
 	public Text gameOverEarning;
 	public Text gameOverTime;
@@ -49,13 +49,13 @@ public class UIManager : MonoBehaviour
 	{
 		if (!isPause) {
 			mytime -= Time.deltaTime;
-			remianingTime = TimeSpan.FromSeconds (Math.Max (mytime, 0));
+			remainingTime = TimeSpan.FromSeconds (Math.Max (mytime, 0));
 			// ToString gives hh:mm:ss, so characters 4-7 are m:ss; 125 s gives "00:02:05" and
 			// shows "2:05". Below 60 s only the seconds pair is shown.
-			if (remianingTime > TimeSpan.FromSeconds (60)) {
-				timeText.text = " " + remianingTime.ToString ().Substring (4, 4);
+			if (remainingTime > TimeSpan.FromSeconds (60)) {
+				timeText.text = " " + remainingTime.ToString ().Substring (4, 4);
 			} else {
-				timeText.text = " " + remianingTime.ToString ().Substring (6, 2) + " Sec";
+				timeText.text = " " + remainingTime.ToString ().Substring (6, 2) + " Sec";
 			}
 		}
 
