@@ -8,10 +8,10 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // Drives the start program on fresh state; the engine's state is static, so the tests stay in one class.
-public class JobTests {
+public class GameTests {
 	readonly StringWriter output = new StringWriter ();
 
-	public JobTests ()
+	public GameTests ()
 	{
 		Console.SetOut (output);
 		Program.Boot ();
